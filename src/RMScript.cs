@@ -167,8 +167,9 @@ public partial class RMScript : RandomMap
     /// Picks a random non-advisor unit of the player's civ whose MinAge lies in [nMinAge, nMaxAge]
     /// and whose subtype matches the factory slot. The range is clamped first: min below 1 becomes
     /// 1, min above max becomes max. Returns "INVALID" when the civ tables have no entry.
+    /// bAllowAdvisors lets advisors in too, for Core_GetCivUnitBySubType.
     /// </summary>
-    private string Core_GetCivUnitBySubTypeNoAdvisors(int playerId, FactorySubType subType, int nMinAge, int nMaxAge)
+    private string Core_GetCivUnitBySubTypeNoAdvisors(int playerId, FactorySubType subType, int nMinAge, int nMaxAge, bool bAllowAdvisors = false)
     {
         if (nMinAge < 1)
         {
@@ -211,7 +212,7 @@ public partial class RMScript : RandomMap
 
         foreach (RMScript.UnitTechInfo ut in m_MILITARY_UNITS[civIndex])
         {
-            if (ut.SubType == unitSubType && !ut.IsAdvisor && ut.MinAge >= nMinAge && ut.MinAge <= nMaxAge)
+            if (ut.SubType == unitSubType && (bAllowAdvisors || !ut.IsAdvisor) && ut.MinAge >= nMinAge && ut.MinAge <= nMaxAge)
             {
                 // Unit ids are the civ prefix joined to the unit type, e.g. prefix "Gr_" plus
                 // "Shp_Trireme".
