@@ -62,8 +62,8 @@ public partial class RMScript : RandomMap
                     // once, whatever age the player is in.
                     for (int i = 1; i <= 4; i++)
                     {
-                        TriggerEffect_SetTechStatus(x, UtilsCH_GetMiscTechByTypeAndAge(x, MiscTechType.TechWAL, i), 2);
-                        TriggerEffect_SetTechStatus(x, UtilsCH_GetMiscTechByTypeAndAge(x, MiscTechType.TechTOW, i), 2);
+                        TriggerEffect_SetTechStatus(x, UtilsCH_GetMiscTechByTypeAndAge(x, MiscTechType.TechWAL, i), m_TechStatusActive);
+                        TriggerEffect_SetTechStatus(x, UtilsCH_GetMiscTechByTypeAndAge(x, MiscTechType.TechTOW, i), m_TechStatusActive);
                     }
                 }
 
@@ -159,7 +159,7 @@ public partial class RMScript : RandomMap
                 break;  // skip age upgrades that don't exist for civ   
             }
 
-            TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, i), 2);
+            TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, i), m_TechStatusActive);
         }
     }
 
