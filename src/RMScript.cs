@@ -86,15 +86,10 @@ public partial class RMScript : RandomMap
 
                     // One TechLevelSet per age 1..4, each scheduled at its own time; the order of
                     // calls follows the ascending times.
-                    TechLevelSet _a1 = new TechLevelSet(1);
-                    TechLevelSet _a2 = new TechLevelSet(2);
-                    TechLevelSet _a3 = new TechLevelSet(3);
-                    TechLevelSet _a4 = new TechLevelSet(4);
-
-                    UtilsCH_UpgradeTech(x, _a1, t1, true);
-                    UtilsCH_UpgradeTech(x, _a2, t2, true);
-                    UtilsCH_UpgradeTech(x, _a3, t3, true);
-                    UtilsCH_UpgradeTech(x, _a4, t4, true);
+                    UtilsCH_UpgradeTech(x, new TechLevelSet(1), t1, true);
+                    UtilsCH_UpgradeTech(x, new TechLevelSet(2), t2, true);
+                    UtilsCH_UpgradeTech(x, new TechLevelSet(3), t3, true);
+                    UtilsCH_UpgradeTech(x, new TechLevelSet(4), t4, true);
                 }
             }
         }
@@ -136,8 +131,7 @@ public partial class RMScript : RandomMap
     {
         if (upgradeTech)
         {
-            TechLevelSet _ageUpTech = new TechLevelSet(age);
-            UtilsCH_UpgradeTech(playerId, _ageUpTech, 0);
+            UtilsCH_UpgradeTech(playerId, new TechLevelSet(age), 0);
         }
 
         // Ages below 1 have no age techs to set, so no trigger is created.
@@ -216,9 +210,7 @@ public partial class RMScript : RandomMap
             {
                 // Unit ids are the civ prefix joined to the unit type, e.g. prefix "Gr_" plus
                 // "Shp_Trireme".
-                string prefix = m_CivPrefixArray[civIndex];
-                string unitType = prefix + ut.UnitType;
-                possUnitTypes.Add(unitType);
+                possUnitTypes.Add(m_CivPrefixArray[civIndex] + ut.UnitType);
             }
         }
 
@@ -254,8 +246,7 @@ public partial class RMScript : RandomMap
 
         System.Collections.Generic.List<string> possUnitTypes = new System.Collections.Generic.List<string>();
         foreach (RandomInfo randInfo in randomList) {
-            string _rtnUnitType = Core_GetCivUnitBySubTypeNoAdvisors(playerId, randInfo.ThisFactory, randInfo.MinAge, randInfo.MaxAge);
-            possUnitTypes.Add(_rtnUnitType);
+            possUnitTypes.Add(Core_GetCivUnitBySubTypeNoAdvisors(playerId, randInfo.ThisFactory, randInfo.MinAge, randInfo.MaxAge));
         }
         return possUnitTypes[RandInt(0, (possUnitTypes.Count - 1))];
     }
@@ -273,8 +264,7 @@ public partial class RMScript : RandomMap
 
         System.Collections.Generic.List<string> possUnitTypes = new System.Collections.Generic.List<string>();
         foreach (FactorySubType ft in factorySubTypes) {
-            string _rtnUnitType = Core_GetCivUnitBySubTypeNoAdvisors(playerId, ft, minAge, maxAge);
-            possUnitTypes.Add(_rtnUnitType);
+            possUnitTypes.Add(Core_GetCivUnitBySubTypeNoAdvisors(playerId, ft, minAge, maxAge));
         }
         return possUnitTypes[RandInt(0, (possUnitTypes.Count - 1))];
     }
@@ -511,8 +501,7 @@ public partial class RMScript : RandomMap
     /// the core picker widens to 1 to 4.
     /// </summary>
     private string GetRandomSiege(int playerId) {
-        System.Collections.Generic.List<FactorySubType> possTypes = new System.Collections.Generic.List<FactorySubType>{FactorySubType.SIE01, FactorySubType.PALI};
-        return GetRandomUnit(playerId, 3, 4, possTypes);
+        return GetRandomUnit(playerId, 3, 4, new System.Collections.Generic.List<FactorySubType>{FactorySubType.SIE01, FactorySubType.PALI});
     }
 
     /// <summary>
@@ -544,8 +533,7 @@ public partial class RMScript : RandomMap
         InitializeFromScenario(_scenarioFile);
         SetSkipBeautify(true);
 
-        Class _questTargets = new Class("questTargets");
-        PlaceExternalObjects(_questTargets, 5.0f);
+        PlaceExternalObjects(new Class("questTargets"), 5.0f);
 
         UtilsGT_Init();
 
