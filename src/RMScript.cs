@@ -588,7 +588,7 @@ public partial class RMScript : RandomMap
         waveDataSets.Add(new WaveDataSet(340, 4, new System.Collections.Generic.List<UnitDataSet>{new UnitDataSet("Gr_Shp_FireShip", 5)}, 1, 0.0f, spawnLocList, targetLocList));
         waveDataSets.Add(new WaveDataSet(380, 4, new System.Collections.Generic.List<UnitDataSet>{new UnitDataSet("Gr_Shp_Trireme", 5)}, 1, 0.0f, spawnLocList, targetLocList));
         waveDataSets.Add(new WaveDataSet(420, 4, new System.Collections.Generic.List<UnitDataSet>{new UnitDataSet("Gr_Shp_FireShip", 4), new UnitDataSet("Gr_Shp_Trireme", 2), new UnitDataSet("Gr_Shp_CatTrireme", 3)}, 1, 0.0f, spawnLocList, targetLocList));
-        // This wave spawns 12 fire ships at 480, the same time the standard age-4 tech upgrade is
+        // This wave spawns 12 fire ships at 480, the same time the standard age-1 tech upgrade is
         // scheduled in AddSpecialEnemyBoosts.
         waveDataSets.Add(new WaveDataSet(480, 4, new System.Collections.Generic.List<UnitDataSet>{new UnitDataSet("Gr_Shp_FireShip", 12)}, 1, 0.0f, spawnLocList, targetLocList));
         waveDataSets.Add(new WaveDataSet(580, 4, new System.Collections.Generic.List<UnitDataSet>{new UnitDataSet("Gr_Shp_FireShip", 6), new UnitDataSet("Gr_Shp_Trireme", 2), new UnitDataSet("Gr_Shp_CatTrireme", 3)}, 1, 0.0f, spawnLocList, targetLocList));
